@@ -1862,7 +1862,7 @@ namespace MapBuildExporter
         /// </summary>
         bool saveBuildCaps(string filepath, double rate)
         {
-            string savefilepath = System.IO.Path.GetDirectoryName(filepath) + "\\背景";
+            string savefilepath = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(filepath), "背景");
 
             savefilepath += ".jpg";
 
@@ -2030,7 +2030,7 @@ namespace MapBuildExporter
                     string[] strFF;
                     string dataName;
                     string imgSuffix;
-                    char[] spl = (@"\").ToCharArray();
+                    char[] spl = (@"\/").ToCharArray();
 
                     strFF = str.Split(spl);
                     // The second-to-last path segment is the folder the user picked. Example:
