@@ -27,13 +27,11 @@ namespace jp.telrorel.gcat.scalc
 		
 		internal Radians(double packed)
 		{
-			double v = System.Math.Abs(packed);
-			int deg = (int) (v / 10000);
-			int min = (int) ((v - deg * 10000.0) / 100);
-			double sec = v - deg * 10000.0 - min * 100.0;
+			// The casts truncate toward zero, so for a negative angle all three parts are negative.
+			int deg = (int) (packed / 10000);
+			int min = (int) ((packed - deg * 10000.0) / 100);
+			double sec = packed - deg * 10000.0 - min * 100.0;
 			angle = deg + min / 60.0 + sec / 3600.0;
-			if (packed < 0)
-				angle = -angle;
 		}
 	}
 }
