@@ -22,7 +22,11 @@ public class LibraryTests
 	[Fact]
 	public void LatLong2XY_ZoneOriginIsZeroAndValid()
 	{
-		Assert.Equal("Lat:33, Lng:131, kei:2\nX:0,Y:0 [True]\n", Run(LatLong2XY.Main, "131", "33", "2").Replace("\r", ""));
+		Assert.Equal("Lat:33, Lng:131, kei:2\nX:0,Y:0 [False]\n", Run(LatLong2XY.Main, "131", "33", "2").Replace("\r", ""));
+		// The scale factor comes from the easting: 0.9999 on the central meridian far north of the
+		// origin, about 1.00013 at 135 km east of it.
+		Assert.EndsWith(",Y:0 [False]\n", Run(LatLong2XY.Main, "139.5000", "37.2000", "9").Replace("\r", ""));
+		Assert.EndsWith(" [True]\n", Run(LatLong2XY.Main, "141.2000", "36.0000", "9").Replace("\r", ""));
 	}
 
 	[Fact]
@@ -40,13 +44,20 @@ public class LibraryTests
 		Assert.InRange(auto.X, -35400, -35300);
 		Assert.InRange(auto.Y, -8100, -8000);
 
+		// 41°25'N 140°05'E is mesh 6240 (zone 11); read as 41.25 degrees it would be row 61.
+		var hakodate = new LatLong2XY(-1);
+		hakodate.Longitude = 140.0500;
+		hakodate.Latitude = 41.2500;
+		Assert.InRange(hakodate.X, -286902, -286901);
+		Assert.Equal(11, hakodate.Kei);
+
 		var outside = new LatLong2XY();
 		outside.Longitude = 120;
 		outside.Latitude = 10;
 		Assert.Equal(double.MinValue, outside.X);
 		Assert.Equal(double.MinValue, outside.Y);
 		Assert.Equal(0, outside.Kei);
-		Assert.False(outside.Invalid);
+		Assert.True(outside.Invalid);
 	}
 
 	[Fact]
@@ -143,10 +154,15 @@ public class LibraryTests
 			Assert.Null(m.getMeshInfo(5339));
 			Assert.Contains("Error: abc,東京,9", err.ToString());
 			Assert.Contains("Error: 5339,東京", err.ToString());
+
+			m.ParameterFileEncoding = "NOPE";
+			m.loadParameter();
+			Assert.Contains("NOPE is not supported encoding.", err.ToString());
 		}
 		finally
 		{
 			Console.SetError(oldErr);
+			m.ParameterFileEncoding = "SJIS";
 			m.ParameterFilename = saved;
 			m.loadParameter();
 			m.ParameterFilename = "mesh.info";

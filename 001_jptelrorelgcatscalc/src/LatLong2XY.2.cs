@@ -67,7 +67,7 @@ namespace jp.telrorel.gcat.scalc
       }
       set {
         // Stored times 10000, and the getter returns the stored value: setting 33.05 makes
-        // Latitude read back 330500. calc divides by 10000.0 again before zone detection.
+        // Latitude read back 330500. calc decodes it to degrees before zone detection.
         lat = value * 10000;
         NeedsCalcFlag = true;
       }
@@ -150,9 +150,9 @@ namespace jp.telrorel.gcat.scalc
       {
         if (needsCalcFlag) 
           calc();
-        // Uses r_lat, r_lng and x from the last calc, so calc must run first.
-        Rate r = new Rate(r_lat, r_lng, x);
-        return (r.hanteiM());
+        // Uses r_lat, r_lng and y (the easting) from the last calc, so calc must run first.
+        Rate r = new Rate(r_lat, r_lng, y);
+        return (!r.hanteiM());
       }
     }
 
@@ -191,7 +191,7 @@ namespace jp.telrorel.gcat.scalc
       if (kei == -1)
       {  //系番号を指定していない場合は
          //緯度経度をもとに系番号を求める
-        kei = meshman.getProperKei(lat / 10000.0,lng / 10000.0);
+        kei = meshman.getProperKei(height.Angle,width.Angle);
       }
       if (kei > 0) 
       {

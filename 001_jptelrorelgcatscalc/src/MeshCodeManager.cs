@@ -102,10 +102,10 @@ namespace jp.telrorel.gcat.scalc
 					addLine(line);
 				}
 			}
-			catch (System.IO.IOException)
+			catch (System.Exception e) when (e is System.IO.IOException || e is System.ArgumentException)
 			{
-				// Any IO failure, not only an unknown encoding, ends reading here, keeping the
-				// lines already added.
+				// An unknown encoding (ArgumentException) or any IO failure ends reading here,
+				// keeping the lines already added.
 				System.Console.Error.WriteLine(enc + " is not supported encoding.");
 			}
 			finally
