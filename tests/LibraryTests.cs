@@ -106,6 +106,8 @@ public class LibraryTests
 		Assert.Equal("129.3\n", Run(DMSconv.Main).Replace("\r", ""));
 		Assert.Equal(139.45, DMSconv.deg2dms(139.75), 9);
 		Assert.Equal(35.3, DMSconv.deg2dms(35.5f), 4);
+		// 0.1399° is 8'23.64", not 7'83.64".
+		Assert.Equal(35.082364, DMSconv.deg2dms(35.1399), 6);
 	}
 
 	[Fact]
@@ -181,6 +183,7 @@ public class LibraryTests
 		Assert.Equal(a, a.Clone());
 		Assert.NotSame(a, a.Clone());
 		Assert.False(a.Equals(new MBR(1, 2, 5, 9)));
+		Assert.Single(new System.Collections.Generic.HashSet<MBR> { a, new MBR("1 2 5 8") });
 
 		// Too few numbers: the tokenizer runs out and the box falls back to empty.
 		MBR few = new MBR("1 2");
@@ -203,5 +206,8 @@ public class LibraryTests
 		merged.merge(new MBR(-1, 0, 0, 5));
 		merged.merge(null);
 		Assert.Equal(new MBR(-1, 0, 2, 5), merged);
+		MBR negative = new MBR();
+		negative.merge(new MBR(-5, -6, -2, -3));
+		Assert.Equal(new MBR(-5, -6, -2, -3), negative);
 	}
 }

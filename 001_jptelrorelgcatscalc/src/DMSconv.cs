@@ -5,14 +5,14 @@ namespace jp.telrorel.gcat.scalc
 	public class DMSconv
 	{
 		/// <summary>
-		/// Packs degrees into D.MMSS form, e.g. 129.5 becomes 129.30. Only whole minutes at this
-		/// stage survive in the result.
+		/// Packs degrees into D.MMSS form, e.g. 129.5 becomes 129.30. The whole minutes come from the
+		/// full fraction, so the seconds stay below 60.
 		/// </summary>
 		public static float deg2dms(float f) {
 			int i = (int)f;
 			double d = f - i;
 			int m = (int)(d * 100);
-			double s = (m) * 60.0 / 10000;
+			double s = d * 60.0 / 100;
 			m = (int)(s * 100);
 			s = d - m / 60.0;
 			d = m / 100.0 + (s * 3600) / 10000;
@@ -23,7 +23,7 @@ namespace jp.telrorel.gcat.scalc
 			int i = (int)f;
 			double d = f - i;
 			int m = (int)(d * 100);
-			double s = (m) * 60.0 / 10000;
+			double s = d * 60.0 / 100;
 			m = (int)(s * 100);
 			s = d - m / 60.0;
 			d = m / 100.0 + (s * 3600) / 10000;

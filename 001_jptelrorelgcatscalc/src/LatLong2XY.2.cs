@@ -63,11 +63,11 @@ namespace jp.telrorel.gcat.scalc
     /// </summary>
     public virtual double Latitude {
       get {
-        return lat;
+        return lat / 10000;
       }
       set {
-        // Stored times 10000, and the getter returns the stored value: setting 33.05 makes
-        // Latitude read back 330500. calc decodes it to degrees before zone detection.
+        // Stored times 10000 and read back as given: setting 33.05 stores 330500, which calc
+        // decodes to degrees before zone detection.
         lat = value * 10000;
         NeedsCalcFlag = true;
       }
@@ -79,10 +79,10 @@ namespace jp.telrorel.gcat.scalc
     /// </summary>
     public virtual double Longitude {
       get {
-        return lng;
+        return lng / 10000;
       }
       set {
-        // Same scaling as Latitude: 130.05 is stored and read back as 1300500.
+        // Same scaling as Latitude: 130.05 is stored as 1300500.
         lng = value * 10000;
         NeedsCalcFlag = true;
       }

@@ -93,9 +93,9 @@ namespace jp.telrorel.gcat.scalc
 			
 			try
 			{
-				// The file is opened twice with the same encoding; only the first stream is read
-				// and closed, the second is never closed.
-				rdr = new StreamReader(new StreamReader(new FileStream(path, System.IO.FileMode.Open, System.IO.FileAccess.Read), System.Text.Encoding.GetEncoding(enc)).BaseStream, new StreamReader(new FileStream(path, System.IO.FileMode.Open, System.IO.FileAccess.Read), System.Text.Encoding.GetEncoding(enc)).CurrentEncoding);
+				// The encoding is looked up before the file is opened, so an unknown one leaves no
+				// stream open.
+				rdr = new StreamReader(path, System.Text.Encoding.GetEncoding(enc));
 				System.String line = null;
 				while ((line = rdr.ReadLine()) != null)
 				{

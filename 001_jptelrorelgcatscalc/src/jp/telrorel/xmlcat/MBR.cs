@@ -42,7 +42,7 @@ namespace jp.telrorel.xmlcat
 		{
 			get
 			{
-				// On the default empty box this is (0 - ∞) * (0 - ∞), which gives positive
+				// On the default empty box this is (-∞ - ∞) * (-∞ - ∞), which gives positive
 				// infinity.
 				float area = (x2 - x1) * (y2 - y1);
 				return area;
@@ -55,19 +55,20 @@ namespace jp.telrorel.xmlcat
 			{
 				// False for the default empty box and also for a box whose four coordinates are
 				// all zero.
-				if ((x1 == System.Single.PositiveInfinity || x1 == 0f) && (y1 == System.Single.PositiveInfinity || y1 == 0f) && x2 == 0f && y2 == 0f) return false;
+				if ((x1 == System.Single.PositiveInfinity || x1 == 0f) && (y1 == System.Single.PositiveInfinity || y1 == 0f) && (x2 == System.Single.NegativeInfinity || x2 == 0f) && (y2 == System.Single.NegativeInfinity || y2 == 0f)) return false;
 				return true;
 			}
 			
 		}
 		/// <summary>
-		/// Start coordinates begin at positive infinity so the first merge always takes the
-		/// incoming start values; the default box is the empty state that Valid reports as false.
+		/// Start coordinates begin at positive infinity and end coordinates at negative infinity, so
+		/// the first merge always takes the incoming values; the default box is the empty state
+		/// that Valid reports as false.
 		/// </summary>
 		private float x1 = System.Single.PositiveInfinity;
 		private float y1 = System.Single.PositiveInfinity;
-		private float x2 = 0f;
-		private float y2 = 0f;
+		private float x2 = System.Single.NegativeInfinity;
+		private float y2 = System.Single.NegativeInfinity;
 		
 		public MBR()
 		{
@@ -345,7 +346,7 @@ namespace jp.telrorel.xmlcat
 		}
 		public override int GetHashCode()
 		{
-			return base.GetHashCode();
+			return ((x1.GetHashCode() * 31 + y1.GetHashCode()) * 31 + x2.GetHashCode()) * 31 + y2.GetHashCode();
 		}
 	}
 }
