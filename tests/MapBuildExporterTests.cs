@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using System.Drawing;
 using System.IO;
 using System.Linq;
@@ -71,6 +72,10 @@ public class MapBuildExporterTests
 			using (var form = new Form1())
 			{
 				form.Show();
+				// A folder with no road files leaves the map not ready; loading roads again then
+				// draws them in place.
+				Assert.True((bool)Call(form, "CreateLoad", root));
+				Assert.False(form.Flag.map_ready);
 				Assert.True((bool)Call(form, "mapLoadFromFolder", data));
 				Assert.True(form.Flag.map_ready && form.Flag.build_ready);
 				Assert.Equal(data, File.ReadAllLines(remembered, Encoding.GetEncoding("Shift_JIS"))[0]);
@@ -94,6 +99,18 @@ public class MapBuildExporterTests
 					Assert.Equal(new Size(size.X, size.Y), jpg.Size);
 				Assert.Equal(new[] { "\"out\"", "\"初期状態\"", "\".jpg\"", "3", "3", "2" },
 					File.ReadAllLines(Path.Combine(dir, "データ作成状況.csv"), Encoding.GetEncoding(932))[1].Split(','));
+
+				// Both save dialogs write into the folder chosen in them.
+				string saved = Path.Combine(root, "saved");
+				Directory.CreateDirectory(saved);
+				Get<SaveFileDialog>(form, "saveFileDialog1").FileName = Path.Combine(saved, "a.csv");
+				Call(form, "saveFileDialog1_FileOk", form, new CancelEventArgs());
+				Assert.Single(Directory.GetFiles(saved, "a_*.csv"));
+				Assert.Single(Directory.GetFiles(saved, "a_*.bmp"));
+				Get<SaveFileDialog>(form, "saveFileDialog2").FileName = Path.Combine(saved, "b.csv");
+				Call(form, "saveFileDialog2_FileOk", form, new CancelEventArgs());
+				Assert.Equal(6, File.ReadAllLines(Path.Combine(saved, "b_2.csv")).Length);
+				Assert.True(File.Exists(Path.Combine(saved, "背景.jpg")));
 			}
 
 			// At the next start the remembered folder loads with one click.
@@ -115,7 +132,7 @@ public class MapBuildExporterTests
 	}
 
 	[Fact]
-	public void Keys_ZoomAndPanTheView()
+	public void KeysAndMiddleDrag_ZoomAndPanTheView()
 	{
 		string root = Path.Combine(Path.GetTempPath(), "mbe" + Guid.NewGuid().ToString("N"));
 		string data = MakeDataFolder(root);
@@ -135,6 +152,17 @@ public class MapBuildExporterTests
 				Paint(form);
 				Assert.InRange(form.GetPicturePixcels().X, fitted.X / 1.25 - 2, fitted.X / 1.25 + 2);
 				Assert.Equal(form.GetPicturePixcels().ToString(), label.Text);
+
+				// A middle-button drag keeps the same world point under the cursor.
+				PointF[] grabbed = { new PointF(100, 100) }, under = { new PointF(160, 70) };
+				Get<System.Drawing.Drawing2D.Matrix>(form, "invWorldMat").TransformPoints(grabbed);
+				Call(form, "pictureBox1_MouseEnter", form, EventArgs.Empty);
+				Call(form, "pictureBox1_MouseDown", form, new MouseEventArgs(MouseButtons.Middle, 1, 100, 100, 0));
+				Call(form, "pictureBox1_MouseMove", form, new MouseEventArgs(MouseButtons.Middle, 0, 160, 70, 0));
+				Paint(form);
+				Get<System.Drawing.Drawing2D.Matrix>(form, "invWorldMat").TransformPoints(under);
+				Assert.Equal(grabbed[0].X, under[0].X, 0.5);
+				Assert.Equal(grabbed[0].Y, under[0].Y, 0.5);
 
 				// Zooming out stops at the fitted view.
 				for (int i = 0; i < 3; i++) Call(form, "Form1_PreviewKeyDown", form, new PreviewKeyDownEventArgs(Keys.Divide));

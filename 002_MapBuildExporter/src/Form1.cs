@@ -15,8 +15,8 @@ namespace MapBuildExporter
     public partial class Form1 : Form
     {
         /// <summary>
-        /// map_ready is set by road loading and is required before building loading and export.
-        /// build_ready is set when outlines exist.
+        /// map_ready is set when road loading finds a road, and is required before building loading
+        /// and export. build_ready is set when outlines exist.
         /// </summary>
         public class StateFlags
         {
@@ -1274,7 +1274,8 @@ namespace MapBuildExporter
             }
 
             // Moves the origin to the bottom edge so that, with the negative Y scale, north is
-            // drawn up.
+            // drawn up. Reset first, so that loading roads again does not add the shift twice.
+            matrix_baseFlip.Reset();
             matrix_baseFlip.Translate(0, pictureBox1.Height);
             baseScale = (float)bairitu;
 
@@ -1294,7 +1295,8 @@ namespace MapBuildExporter
             PFTargetCenter.Y = rDdata.Height / 2f;
             _PFtargetHome = new PointF(PFTargetCenter.X, PFTargetCenter.Y);
 
-            Flag.map_ready = true;
+            // Without any road the origin is still int.MaxValue, so the map is not ready.
+            Flag.map_ready = network.Link.Kukans.Count > 0;
 
             建物読込基盤地図情報ToolStripMenuItem.Enabled = true;
             this.Cursor = Cursors.Default;
@@ -1400,6 +1402,7 @@ namespace MapBuildExporter
                 bairitu = Math.Min((double)(this.pictureBox1.Width) / rDdata.Width, this.pictureBox1.Height / (double)rDdata.Height);
             }
 
+            matrix_baseFlip.Reset();
             matrix_baseFlip.Translate(0, pictureBox1.Height);
             baseScale = (float)bairitu;
 
@@ -1415,7 +1418,7 @@ namespace MapBuildExporter
             PFTargetCenter.X = rDdata.Width / 2f;
             PFTargetCenter.Y = rDdata.Height / 2f;
 
-            Flag.map_ready = true;
+            Flag.map_ready = network.Link.Kukans.Count > 0;
 
             建物読込基盤地図情報ToolStripMenuItem.Enabled = true;
 
@@ -1615,8 +1618,8 @@ namespace MapBuildExporter
             float rate = pictureBox1.Width / xDist;            //ピクセル／ｍ
             double rate2 = (ShiSyaGonyu(rate,3));
 
-            string savefilepath = System.IO.Path.GetFileNameWithoutExtension(filepath) +
-            "_" + rate2 + System.IO.Path.GetExtension(filepath);
+            string savefilepath = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(filepath), System.IO.Path.GetFileNameWithoutExtension(filepath) +
+            "_" + rate2 + System.IO.Path.GetExtension(filepath));
 
             saveBuildCSV(savefilepath);
             saveBuildCaps(savefilepath);
@@ -1627,7 +1630,7 @@ namespace MapBuildExporter
         /// </summary>
         private bool saveBuildCaps(string filepath)
         {
-            string savefilepath = System.IO.Path.GetFileNameWithoutExtension(filepath);
+            string savefilepath = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(filepath), System.IO.Path.GetFileNameWithoutExtension(filepath));
 
             savefilepath += ".bmp";
 
@@ -1679,8 +1682,8 @@ namespace MapBuildExporter
 
             var rate3 = (ShiSyaGonyu(rate,3));
 
-            string savefilepath = System.IO.Path.GetFileNameWithoutExtension(filepath) +
-                "_" + (ShiSyaGonyu(2.0 / rate * rate,3)) + System.IO.Path.GetExtension(filepath);
+            string savefilepath = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(filepath), System.IO.Path.GetFileNameWithoutExtension(filepath) +
+                "_" + (ShiSyaGonyu(2.0 / rate * rate,3)) + System.IO.Path.GetExtension(filepath));
 
             saveBuildCSV(savefilepath, 2.0 / rate);
             saveBuildCaps(savefilepath, 2.0 / rate);
@@ -1899,6 +1902,8 @@ namespace MapBuildExporter
                 ep.Param[0] = p;
                 ImageCodecInfo ic = GetEncoderInfo("image/jpeg");
                 pixmapData.Save(savefilepath, ic, ep);
+                pixmapData.Dispose();
+                ep.Dispose();
 
                 g.Dispose();
             }
@@ -2259,8 +2264,8 @@ namespace MapBuildExporter
 
                     Point diff = e.Location;
                     // World Y grows upward while screen Y grows downward, so the Y drag delta is
-                    // negated.
-                    diffXyTmp = new PointF[] { new PointF(diff.X - prevMousePoint.X, (float)(prevMousePoint.Y - e.Location.Y)) };
+                    // negated. Dividing by the drawn scale turns screen pixels into world units.
+                    diffXyTmp = new PointF[] { new PointF((diff.X - prevMousePoint.X) / (baseScale * viewScale), (float)(prevMousePoint.Y - e.Location.Y) / (baseScale * viewScale)) };
 
                     // Each move pans only by the distance since the previous event.
                     prevMousePoint = e.Location;
