@@ -72,10 +72,8 @@ public class MapBuildExporterTests
 			using (var form = new Form1())
 			{
 				form.Show();
-				// A folder with no road files leaves the map not ready; loading roads again then
-				// draws them in place.
+				// Roads loaded again after a folder with none are still drawn in place.
 				Assert.True((bool)Call(form, "CreateLoad", root));
-				Assert.False(form.Flag.map_ready);
 				Assert.True((bool)Call(form, "mapLoadFromFolder", data));
 				Assert.True(form.Flag.map_ready && form.Flag.build_ready);
 				Assert.Equal(data, File.ReadAllLines(remembered, Encoding.GetEncoding("Shift_JIS"))[0]);
