@@ -30,8 +30,7 @@ namespace jp.telrorel.gcat.scalc
 		/// </summary>
 		protected internal virtual double getArcLength(double b)
 		{
-			double x = ra * (1 - System.Math.Pow(e, 2)) * (k1 * b - k2 / 2 * System.Math.Sin(2 * b) + k3 / 4 * System.Math.Sin(4 * b) - k4 / 6 * System.Math.Sin(6 * b) + k5 / 8 * System.Math.Sin(8 * b) - k6 / 10 * System.Math.Sin(10 * b) + k7 / 12 * System.Math.Sin(12 * b) - k8 / 14 * System.Math.Sin(14 * b) + k9 / 16 * System.Math.Sin(16 * b));
-			return x;
+			return ra * (1 - System.Math.Pow(e, 2)) * (k1 * b - k2 / 2 * System.Math.Sin(2 * b) + k3 / 4 * System.Math.Sin(4 * b) - k4 / 6 * System.Math.Sin(6 * b) + k5 / 8 * System.Math.Sin(8 * b) - k6 / 10 * System.Math.Sin(10 * b) + k7 / 12 * System.Math.Sin(12 * b) - k8 / 14 * System.Math.Sin(14 * b) + k9 / 16 * System.Math.Sin(16 * b));
 		}
 		
 		/// <summary>
@@ -39,8 +38,7 @@ namespace jp.telrorel.gcat.scalc
 		/// </summary>
 		protected internal virtual double getArcGap(double b, double gentenB)
 		{
-			double x = getArcLength(b) - getArcLength(gentenB);
-			return x;
+			return getArcLength(b) - getArcLength(gentenB);
 		}
 	}
 }

@@ -130,29 +130,25 @@ namespace jp.telrorel.gcat.scalc
 		protected internal virtual double radianGB()
 		{
 			// B0-ラジアンを求める
-			Radians crdRad = new Radians(gentenB);
-			return crdRad.Radian;
+			return new Radians(gentenB).Radian;
 		}
 		
 		protected internal virtual double radianGL()
 		{
 			// L0-ラジアンを求める
-			Radians crdRad = new Radians(gentenL);
-			return crdRad.Radian;
+			return new Radians(gentenL).Radian;
 		}
 		
 		protected internal virtual double angleGB()
 		{
 			// B0-度を求める
-			Radians crdRad = new Radians(gentenB);
-			return crdRad.Angle;
+			return new Radians(gentenB).Angle;
 		}
 		
 		protected internal virtual double angleGL()
 		{
 			// L0-度を求める
-			Radians crdRad = new Radians(gentenL);
-			return crdRad.Angle;
+			return new Radians(gentenL).Angle;
 		}
 	}
 }

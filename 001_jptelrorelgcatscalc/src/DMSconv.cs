@@ -11,24 +11,20 @@ namespace jp.telrorel.gcat.scalc
 		public static float deg2dms(float f) {
 			int i = (int)f;
 			double d = f - i;
-			int m = (int)(d * 100);
 			double s = d * 60.0 / 100;
-			m = (int)(s * 100);
+			int m = (int)(s * 100);
 			s = d - m / 60.0;
 			d = m / 100.0 + (s * 3600) / 10000;
-			float df = (float)(i + d);
-			return df;
+			return (float)(i + d);
 		}
 		public static double deg2dms(double f) {
 			int i = (int)f;
 			double d = f - i;
-			int m = (int)(d * 100);
 			double s = d * 60.0 / 100;
-			m = (int)(s * 100);
+			int m = (int)(s * 100);
 			s = d - m / 60.0;
 			d = m / 100.0 + (s * 3600) / 10000;
-			double df = i + d;
-			return df;
+			return i + d;
 		}
 
 		[STAThread]

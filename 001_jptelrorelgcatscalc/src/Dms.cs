@@ -46,7 +46,7 @@ namespace jp.telrorel.gcat.scalc
 				buf.Append("°");
 				// Pads minutes to two digits, e.g. 5 becomes "05".
 				System.String mins = '0' + System.Convert.ToString(min);
-				buf.Append(mins.Substring(mins.Length - 2, (mins.Length) - (mins.Length - 2)));
+				buf.Append(mins.Substring(mins.Length - 2));
 				buf.Append("'");
 				
 				System.String str = this.sec.ToString();

@@ -181,17 +181,17 @@ namespace jp.telrorel.gcat.scalc
     private void calc() 
     {
       // Radians receives the coordinates still scaled by 10000, as stored.
-      Radians height = new Radians(lat);
-      Radians width = new Radians(lng);
-      r_lat = height.Radian;
-      r_lng = width.Radian;
+      Radians latitude = new Radians(lat);
+      Radians longitude = new Radians(lng);
+      r_lat = latitude.Radian;
+      r_lng = longitude.Radian;
       XY xy;
       // The detected zone overwrites kei, so later coordinate changes reuse it instead of
       // detecting again, until Kei is set back to -1.
       if (kei == -1)
       {  //系番号を指定していない場合は
          //緯度経度をもとに系番号を求める
-        kei = meshman.getProperKei(height.Angle,width.Angle);
+        kei = meshman.getProperKei(latitude.Angle,longitude.Angle);
       }
       if (kei > 0) 
       {

@@ -101,7 +101,7 @@ namespace jp.telrorel.gcat.scalc {
 		internal virtual bool hanteiM()
 		{
 			// Lower bound inclusive, upper bound exclusive.
-			if (0.9999 <= (m) && (m) < 1.0001)
+			if (m0 <= m && m < 1.0001)
 				return true;
 			else
 				return false;
@@ -208,12 +208,11 @@ namespace jp.telrorel.gcat.scalc {
 		{
 			for (int i = 0; i < 5; i++)
 			{
-				bool c = (i == 0);
-				if (c)
+				if (i == 0)
 				{
 					phi[i] = gentenB;
 				}
-				else if (i > 0)
+				else
 				{
 					// This is a Newton step, because the derivative of arc length with respect to
 					// latitude is the meridian radius getM. It runs four fixed steps with no

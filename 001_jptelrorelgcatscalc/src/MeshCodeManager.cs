@@ -85,7 +85,6 @@ namespace jp.telrorel.gcat.scalc
 				System.Console.Error.WriteLine(paramfile + " is not found.");
 				return ;
 			}
-			System.String path = paramfile;
 			// The table is replaced, not merged, so a reload drops every code the previous table
 			// held.
 			meshMap = System.Collections.Hashtable.Synchronized(new System.Collections.Hashtable());
@@ -95,7 +94,7 @@ namespace jp.telrorel.gcat.scalc
 			{
 				// The encoding is looked up before the file is opened, so an unknown one leaves no
 				// stream open.
-				rdr = new StreamReader(path, System.Text.Encoding.GetEncoding(enc));
+				rdr = new StreamReader(paramfile, System.Text.Encoding.GetEncoding(enc));
 				System.String line = null;
 				while ((line = rdr.ReadLine()) != null)
 				{

@@ -44,8 +44,7 @@ namespace jp.telrorel.xmlcat
 			{
 				// On the default empty box this is (-∞ - ∞) * (-∞ - ∞), which gives positive
 				// infinity.
-				float area = (x2 - x1) * (y2 - y1);
-				return area;
+				return (x2 - x1) * (y2 - y1);
 			}
 			
 		}
