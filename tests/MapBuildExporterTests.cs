@@ -78,7 +78,7 @@ public class MapBuildExporterTests
 				Assert.True(form.Flag.map_ready && form.Flag.build_ready);
 				Assert.Equal(data, File.ReadAllLines(remembered, Encoding.GetEncoding("Shift_JIS"))[0]);
 				Paint(form);
-				Point size = form.GetPicturePixcels();
+				Point size = form.GetPicturePixels();
 
 				Assert.True(form.SaveDirData2Pix(outDir));
 				string dir = Path.Combine(outDir, "初期状態");
@@ -142,14 +142,14 @@ public class MapBuildExporterTests
 				Assert.True((bool)Call(form, "CreateLoad", data));
 				Assert.True(Get<ToolStripMenuItem>(form, "建物読込基盤地図情報ToolStripMenuItem").Enabled);
 				Paint(form);
-				Point fitted = form.GetPicturePixcels();
+				Point fitted = form.GetPicturePixels();
 				Label label = Get<Label>(form, "label_data_picture_pixcel");
 				Assert.Equal(fitted.ToString(), label.Text);
 
 				Call(form, "Form1_PreviewKeyDown", form, new PreviewKeyDownEventArgs(Keys.Multiply));
 				Paint(form);
-				Assert.InRange(form.GetPicturePixcels().X, fitted.X / 1.25 - 2, fitted.X / 1.25 + 2);
-				Assert.Equal(form.GetPicturePixcels().ToString(), label.Text);
+				Assert.InRange(form.GetPicturePixels().X, fitted.X / 1.25 - 2, fitted.X / 1.25 + 2);
+				Assert.Equal(form.GetPicturePixels().ToString(), label.Text);
 
 				// A middle-button drag keeps the same world point under the cursor.
 				PointF[] grabbed = { new PointF(100, 100) }, under = { new PointF(160, 70) };
@@ -165,7 +165,7 @@ public class MapBuildExporterTests
 				// Zooming out stops at the fitted view.
 				for (int i = 0; i < 3; i++) Call(form, "Form1_PreviewKeyDown", form, new PreviewKeyDownEventArgs(Keys.Divide));
 				Paint(form);
-				Assert.Equal(fitted, form.GetPicturePixcels());
+				Assert.Equal(fitted, form.GetPicturePixels());
 			}
 		}
 		finally

@@ -138,8 +138,8 @@ namespace MapBuildExporter
             this.DataSaveBbutton.TabIndex = 2;
             this.DataSaveBbutton.Text = "建物データ保存";
             this.DataSaveBbutton.UseVisualStyleBackColor = true;
-            this.DataSaveBbutton.PreviewKeyDown += new System.Windows.Forms.PreviewKeyDownEventHandler(this.button1_PreviewKeyDown);
-            this.DataSaveBbutton.Click += new System.EventHandler(this.button1_Click);
+            this.DataSaveBbutton.PreviewKeyDown += new System.Windows.Forms.PreviewKeyDownEventHandler(this.DataSaveBbutton_PreviewKeyDown);
+            this.DataSaveBbutton.Click += new System.EventHandler(this.DataSaveBbutton_Click);
             // 
             // saveFileDialog2
             // 

@@ -415,8 +415,8 @@ namespace MapBuildExporter
             if (folderBrowserDialog1.ShowDialog() != DialogResult.OK)
                 return false;
 
-            var filderpath = folderBrowserDialog1.SelectedPath;
-            bool result = CreateBuilding(filderpath);
+            var folderPath = folderBrowserDialog1.SelectedPath;
+            bool result = CreateBuilding(folderPath);
             return result;
         }
 
@@ -587,7 +587,7 @@ namespace MapBuildExporter
             Flag.map_moved = false;
             pictureBox1.Invalidate();
 
-            label_data_picture_pixcel.Text = GetPicturePixcels().ToString();
+            label_data_picture_pixcel.Text = GetPicturePixels().ToString();
             return true;
         }
 
@@ -598,17 +598,17 @@ namespace MapBuildExporter
         private void Form1_PreviewKeyDown(object sender, PreviewKeyDownEventArgs e)
         {
             Matrix mtrans = new Matrix();
-            float viscaleDiff = 1f;
+            float viewScaleDiff = 1f;
 
             switch (e.KeyCode)
             {
                 case Keys.Multiply:
                     // * zooms by 1.25 per press and / by 0.75.
-                    viscaleDiff = viscaleDiff + 0.25f;
+                    viewScaleDiff = viewScaleDiff + 0.25f;
                     Flag.map_moved = true;
                     break;
                 case Keys.Divide:
-                    viscaleDiff = viscaleDiff - 0.25f;
+                    viewScaleDiff = viewScaleDiff - 0.25f;
                     Flag.map_moved = true;
                     break;
                 case Keys.NumPad6:
@@ -676,7 +676,7 @@ namespace MapBuildExporter
 
             if (Flag.map_moved)
             {
-                viewScale = viewScale * viscaleDiff;
+                viewScale = viewScale * viewScaleDiff;
                 if (viewScale > 200) viewScale = 200;
                 if (viewScale < 1) viewScale = 1;
                 // For translations the multiplication order does not change the result.
@@ -685,7 +685,7 @@ namespace MapBuildExporter
                 Flag.map_moved = false;
                 pictureBox1.Invalidate();
 
-                label_data_picture_pixcel.Text = GetPicturePixcels().ToString();
+                label_data_picture_pixcel.Text = GetPicturePixels().ToString();
             }
         }
 
@@ -762,17 +762,17 @@ namespace MapBuildExporter
         /// Below 0 s the brush is fully transparent. Alpha then rises from 50 by one every 2 s,
         /// reaching 79 at 59 s, and stays at 80 from 60 s.
         /// </summary>
-        public Brush StopBrush(int stoopedSec)
+        public Brush StopBrush(int stoppedSec)
         {
-            if (stoopedSec < 0)
+            if (stoppedSec < 0)
             {
                 return new SolidBrush(Color.FromArgb(0, 250, 000, 250));
             }
-            if (stoopedSec < 60)
+            if (stoppedSec < 60)
             {
-                return new SolidBrush(Color.FromArgb(50 + stoopedSec / 2, 185, 005, 010));
+                return new SolidBrush(Color.FromArgb(50 + stoppedSec / 2, 185, 005, 010));
             }
-            if (stoopedSec >= 60)
+            if (stoppedSec >= 60)
             {
                 return new SolidBrush(Color.FromArgb(80, 185, 005, 010));
             }
@@ -782,17 +782,17 @@ namespace MapBuildExporter
         /// <summary>
         /// Alpha is 9 + s/10 below 60 s (9..14) and 15 from then on.
         /// </summary>
-        public Brush StopDarkBrush(int stoopedSec)
+        public Brush StopDarkBrush(int stoppedSec)
         {
-            if (stoopedSec < 0)
+            if (stoppedSec < 0)
             {
                 return new SolidBrush(Color.FromArgb(0, 250, 000, 250));
             }
-            if (stoopedSec < 60)
+            if (stoppedSec < 60)
             {
-                return new SolidBrush(Color.FromArgb(9 + stoopedSec / 10, 185, 005, 010));
+                return new SolidBrush(Color.FromArgb(9 + stoppedSec / 10, 185, 005, 010));
             }
-            if (stoopedSec >= 60)
+            if (stoppedSec >= 60)
             {
                 return new SolidBrush(Color.FromArgb(15, 185, 005, 010));
             }
@@ -1113,7 +1113,7 @@ namespace MapBuildExporter
                     }
                 }
 
-                label_data_picture_pixcel.Text = GetPicturePixcels().ToString();
+                label_data_picture_pixcel.Text = GetPicturePixels().ToString();
             }
         }
 
@@ -1139,7 +1139,7 @@ namespace MapBuildExporter
                     button_easyLoad.Enabled = false;
                 }
             }
-            label_data_picture_pixcel.Text = GetPicturePixcels().ToString();
+            label_data_picture_pixcel.Text = GetPicturePixels().ToString();
         }
 
         /// <summary>
@@ -1311,8 +1311,8 @@ namespace MapBuildExporter
             if (folderBrowserDialog1.ShowDialog() != DialogResult.OK)
                 return false;
 
-            var filderpath = folderBrowserDialog1.SelectedPath;
-            bool result = CreateLoad(filderpath);
+            var folderPath = folderBrowserDialog1.SelectedPath;
+            bool result = CreateLoad(folderPath);
             return result;
         }
 
@@ -1428,7 +1428,7 @@ namespace MapBuildExporter
         /// The default name joins year, month, day, hour, minute and second with no separators or
         /// zero padding.
         /// </summary>
-        private void button1_Click(object sender, EventArgs e)
+        private void DataSaveBbutton_Click(object sender, EventArgs e)
         {
             saveFileDialog1.FileName = System.DateTime.Now.Year + "" + System.DateTime.Now.Month + "" +
                 System.DateTime.Now.Day + "" + System.DateTime.Now.Hour + "" + System.DateTime.Now.Minute + "" +
@@ -1567,14 +1567,14 @@ namespace MapBuildExporter
         }
 
         /// <summary>
-        /// Rounds half away from zero at iDisits decimals. Example with 3 digits: 1.23456 gives
+        /// Rounds half away from zero at iDigits decimals. Example with 3 digits: 1.23456 gives
         /// dInt 12345.6 and mod 5, and the extra 10 makes it 12355.6. floor(1235.56)/1000 then
-        /// gives 1.235, while 1.2344 gives 1.234 and -1.23456 gives -1.235. dValue·10^(iDisits+1)
+        /// gives 1.235, while 1.2344 gives 1.234 and -1.23456 gives -1.235. dValue·10^(iDigits+1)
         /// must fit in an int for the mod step.
         /// </summary>
-        private double ShiSyaGonyu(double dValue, int iDisits)
+        private double ShiSyaGonyu(double dValue, int iDigits)
         {
-            double dCoef = System.Math.Pow(10, iDisits);
+            double dCoef = System.Math.Pow(10, iDigits);
             double dInt = dValue * dCoef * 10;
 
             // Last kept digit of the truncated value, in -9..9. Its sign follows dValue, which is
@@ -1593,7 +1593,7 @@ namespace MapBuildExporter
             return  dInt;
         }
 
-        private void button1_PreviewKeyDown(object sender, PreviewKeyDownEventArgs e)
+        private void DataSaveBbutton_PreviewKeyDown(object sender, PreviewKeyDownEventArgs e)
         {
             Form1_PreviewKeyDown(sender, e);
         }
@@ -1914,12 +1914,12 @@ namespace MapBuildExporter
         /// <summary>
         /// Returns the first encoder with a matching MIME type, or null when none matches.
         /// </summary>
-        private static ImageCodecInfo GetEncoderInfo(string mineType)
+        private static ImageCodecInfo GetEncoderInfo(string mimeType)
         {
             var arrayICI = ImageCodecInfo.GetImageEncoders();
             foreach (ImageCodecInfo codecInfo in arrayICI)
             {
-                if (codecInfo.MimeType == mineType)
+                if (codecInfo.MimeType == mimeType)
                 {
                     return codecInfo;
                 }
@@ -2067,7 +2067,7 @@ namespace MapBuildExporter
         /// Size in pixels of the background image an export would produce at 2 px per unit.
         /// Example: an 800×600 box with zoom rate 4 gives {X=3200,Y=2400}.
         /// </summary>
-        public Point GetPicturePixcels()
+        public Point GetPicturePixels()
         {
             double rate = GetZoomRate();
 
@@ -2121,8 +2121,8 @@ namespace MapBuildExporter
             if (folderBrowserDialog1.ShowDialog() != DialogResult.OK)
                 return;
 
-            var filderpath = folderBrowserDialog1.SelectedPath;
-            if (mapLoadFromFolder(filderpath))
+            var folderPath = folderBrowserDialog1.SelectedPath;
+            if (mapLoadFromFolder(folderPath))
             {
                 建物読込基盤地図情報ToolStripMenuItem.Enabled = false;
                 地図読込基盤地図情報ToolStripMenuItem.Enabled = false;
@@ -2148,7 +2148,7 @@ namespace MapBuildExporter
                 { return false; }
 
                 pictureBox1.Invalidate();
-                label_data_picture_pixcel.Text = GetPicturePixcels().ToString();
+                label_data_picture_pixcel.Text = GetPicturePixels().ToString();
             }
             else
             {
@@ -2171,7 +2171,7 @@ namespace MapBuildExporter
             { return false; }
 
             pictureBox1.Invalidate();
-            label_data_picture_pixcel.Text = GetPicturePixcels().ToString();
+            label_data_picture_pixcel.Text = GetPicturePixels().ToString();
             saveMapDataFolderPath(folderPath);
             return true;
         }
