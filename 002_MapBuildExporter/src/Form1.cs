@@ -416,8 +416,7 @@ namespace MapBuildExporter
                 return false;
 
             var folderPath = folderBrowserDialog1.SelectedPath;
-            bool result = CreateBuilding(folderPath);
-            return result;
+            return CreateBuilding(folderPath);
         }
 
         public void xml10mmBuildSet()
@@ -551,8 +550,7 @@ namespace MapBuildExporter
         /// </summary>
         private void Form1_MouseWheel(object sender, MouseEventArgs e)
         {
-            int deltaStep = (-1) * (e.Delta);
-            pictureBoxMouseWheel(deltaStep);
+            pictureBoxMouseWheel(-e.Delta);
         }
 
         private void pictureBoxMouseWheel(int wheelDelta)
@@ -612,37 +610,37 @@ namespace MapBuildExporter
                     Flag.map_moved = true;
                     break;
                 case Keys.NumPad6:
-                    mtrans.Translate((float)(-1 * MoveSpan), 0, MatrixOrder.Append);
+                    mtrans.Translate(-MoveSpan, 0, MatrixOrder.Append);
                     Flag.map_moved = true;
                     break;
                 case Keys.NumPad4:
-                    mtrans.Translate((float)(1 * MoveSpan), 0, MatrixOrder.Append);
+                    mtrans.Translate(MoveSpan, 0, MatrixOrder.Append);
                     Flag.map_moved = true;
                     break;
                 case Keys.NumPad8:
-                    mtrans.Translate(0, (float)(-1 * MoveSpan), MatrixOrder.Append);
+                    mtrans.Translate(0, -MoveSpan, MatrixOrder.Append);
                     Flag.map_moved = true;
                     break;
                 case Keys.NumPad2:
-                    mtrans.Translate(0, (float)(1 * MoveSpan), MatrixOrder.Append);
+                    mtrans.Translate(0, MoveSpan, MatrixOrder.Append);
                     Flag.map_moved = true;
                     break;
                 case Keys.Right:
                     // Arrow and numeric-pad keys shift the content opposite to the key, which
                     // moves the view in the key's direction by MoveSpan world units.
-                    mtrans.Translate((float)(-1 * MoveSpan), 0, MatrixOrder.Append);
+                    mtrans.Translate(-MoveSpan, 0, MatrixOrder.Append);
                     Flag.map_moved = true;
                     break;
                 case Keys.Left:
-                    mtrans.Translate((float)(1 * MoveSpan), 0, MatrixOrder.Append);
+                    mtrans.Translate(MoveSpan, 0, MatrixOrder.Append);
                     Flag.map_moved = true;
                     break;
                 case Keys.Up:
-                    mtrans.Translate(0, -(float)(1 * MoveSpan), MatrixOrder.Append);
+                    mtrans.Translate(0, -MoveSpan, MatrixOrder.Append);
                     Flag.map_moved = true;
                     break;
                 case Keys.Down:
-                    mtrans.Translate(0, (float)(1 * MoveSpan), MatrixOrder.Append);
+                    mtrans.Translate(0, MoveSpan, MatrixOrder.Append);
                     Flag.map_moved = true;
                     break;
                 case Keys.Home:
@@ -694,8 +692,7 @@ namespace MapBuildExporter
         /// </summary>
         public Pen RoadPen(int fukuin)
         {
-            int i = fukuin;
-            switch (i)
+            switch (fukuin)
             {
                 case 0:
                     return pen0;
@@ -1312,8 +1309,7 @@ namespace MapBuildExporter
                 return false;
 
             var folderPath = folderBrowserDialog1.SelectedPath;
-            bool result = CreateLoad(folderPath);
-            return result;
+            return CreateLoad(folderPath);
         }
 
         /// <summary>
@@ -1502,12 +1498,8 @@ namespace MapBuildExporter
                     {
                         for (int i = 0; i < pBuilds.Length; i++)
                         {
-                            PointD pd1 = new PointD();
                             if (pBuilds[i].Length > 2)
                             {
-                                pd1.X = 0;
-                                pd1.Y = 0;
-
                                 PointF[] tmpPs = new PointF[pBuilds[i].Length];
                                 for (int j = 0; j < tmpPs.Length; j++)
                                 {
@@ -1678,9 +1670,7 @@ namespace MapBuildExporter
             points[1] = new PointF(pictureBox1.Width, pictureBox1.Height);
             invMappingPaint.TransformPoints(points);
             float xDist = Math.Abs(points[0].X - points[1].X);
-            float rate = pictureBox1.Width / (float)xDist;
-
-            var rate3 = (ShiSyaGonyu(rate,3));
+            float rate = pictureBox1.Width / xDist;
 
             string savefilepath = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(filepath), System.IO.Path.GetFileNameWithoutExtension(filepath) +
                 "_" + (ShiSyaGonyu(2.0 / rate * rate,3)) + System.IO.Path.GetExtension(filepath));
@@ -1771,13 +1761,9 @@ namespace MapBuildExporter
                     {
                         for (int i = 0; i < pBuilds.Length; i++)
                         {
-                            PointD pd1 = new PointD();
                             // Outlines with two or fewer vertices are never written.
                             if (pBuilds[i].Length > 2)
                             {
-                                pd1.X = 0;
-                                pd1.Y = 0;
-
                                 PointF[] tmpPs = new PointF[pBuilds[i].Length];
                                 for (int j = 0; j < tmpPs.Length; j++)
                                 {
@@ -2001,11 +1987,8 @@ namespace MapBuildExporter
             points[1] = new PointF(pictureBox1.Width, pictureBox1.Height);
             invMappingPaint.TransformPoints(points);
             float xDist = Math.Abs(points[0].X - points[1].X);
-            float rate_float = pictureBox1.Width / (float)xDist;            //ピクセル／ｍ
+            float rate_float = pictureBox1.Width / xDist;            //ピクセル／ｍ
 
-            var rate = (ShiSyaGonyu(rate_float,3));
-
-            saveBuildFilepath = saveBuildFilepath + "";
             // The CSV is written before the JPEG. Both use the same 2.0 / rate_float factor, so
             // their pixel coordinates agree.
             saveBuildCSV(saveBuildFilepath, 2.0 / rate_float);
@@ -2072,7 +2055,7 @@ namespace MapBuildExporter
             double rate = GetZoomRate();
 
             Rectangle rect = pictureBox1.ClientRectangle;
-            return new Point((int)(rect.Width * rate), (int)(pictureBox1.ClientRectangle.Height * rate));
+            return new Point((int)(rect.Width * rate), (int)(rect.Height * rate));
         }
 
         /// <summary>
@@ -2089,9 +2072,8 @@ namespace MapBuildExporter
             points[1] = new PointF(pictureBox1.Width, pictureBox1.Height);
             invMappingPaint.TransformPoints(points);
             float xDist = Math.Abs(points[0].X - points[1].X);
-            float rate = pictureBox1.Width / (float)xDist;
-            double rate2 = 2.0 / rate;            //ピクセル／ｍ
-            return rate2;
+            float rate = pictureBox1.Width / xDist;
+            return 2.0 / rate;
         }
 
         private void label_picture_size_PreviewKeyDown(object sender, PreviewKeyDownEventArgs e)
@@ -2250,27 +2232,24 @@ namespace MapBuildExporter
         {
             if (picturebox_mouse_float)
             {
-                mousePoint[0].X = (float)e.X;
-                mousePoint[0].Y = (float)e.Y;
+                mousePoint[0].X = e.X;
+                mousePoint[0].Y = e.Y;
                 // Cursor position converted to world coordinates with the inverse of the last
                 // matrix.
                 invWorldMat.TransformPoints(mousePoint);
                 if (e.Button == MouseButtons.Middle)
                 {
                     // 画面移動
-                    diffXY[0] = new PointF((float)(e.X - prevMousePoint.X), (float)(e.Y - prevMousePoint.Y));
+                    diffXY[0] = new PointF(e.X - prevMousePoint.X, e.Y - prevMousePoint.Y);
 
-                    PointF[] diffXyTmp;
-
-                    Point diff = e.Location;
                     // World Y grows upward while screen Y grows downward, so the Y drag delta is
                     // negated. Dividing by the drawn scale turns screen pixels into world units.
-                    diffXyTmp = new PointF[] { new PointF((diff.X - prevMousePoint.X) / (baseScale * viewScale), (float)(prevMousePoint.Y - e.Location.Y) / (baseScale * viewScale)) };
+                    PointF diff = new PointF((e.X - prevMousePoint.X) / (baseScale * viewScale), (prevMousePoint.Y - e.Y) / (baseScale * viewScale));
 
                     // Each move pans only by the distance since the previous event.
                     prevMousePoint = e.Location;
 
-                    OnMapMoving(1.0f, diffXyTmp[0]);
+                    OnMapMoving(1.0f, diff);
                     return;
                 }
             }
